@@ -296,6 +296,8 @@ public class CanControlScript : MonoBehaviour {
 	}
 	
 	public void PlaySound(AudioClip clip) { 
+		audio.clip = clip;
+		PlayMyAudio();
 	}
 
 	void PlayMyAudio()
@@ -304,6 +306,7 @@ public class CanControlScript : MonoBehaviour {
    }
 	
 	void CheckNextLevel(){
+		gameController.NextObjective();
 	}
 	void Update(){
 		

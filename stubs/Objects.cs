@@ -144,8 +144,8 @@ namespace UnityEngine
 			var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			try {
 				m?.Invoke(this, m.GetParameters().Select(p => Convert.ChangeType(arg, p.ParameterType)).ToArray());
-			} catch (TargetInvocationException e) {
-				Debug.Log(e.InnerException);
+			} catch (Exception e) {
+				Debug.Log(e.InnerException ?? e);
 			}
 		}
 	}

@@ -25,7 +25,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None, Return, Escape, Space, C }
+	public enum KeyCode { Return, Escape, C }
 
 	public struct Touch
 	{

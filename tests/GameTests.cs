@@ -221,7 +221,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Gear_MovesTheLeverToReverse_AndTheHandleIsDrawnAtTheRight()
+	public void Gear_MovesTheLeverToReverseAndBack_AndTheHandleIsDrawnAtTheRight()
 	{
 		Start(SnowPlow);
 		Play(Tap, EngineOn, "touch 740 240 Began", "show");
@@ -230,15 +230,7 @@ public class GameTests
 		Play("wait 1", "show");
 		Assert.True(Car.reverse);
 		Assert.Equal(480 * 0.45f, Drew("GearHandleTex").rect.y);
-	}
-
-	[Fact]
-	public void Gear_OnlyChangesWhenTheLeverIsAtRest()
-	{
-		Start(SnowPlow);
-		Play(Tap, EngineOn, "touch 740 240 Began", "touch 740 240 Began", "wait 1");
-		Assert.True(Car.reverse);
-		Play("touch 740 240 Began", "wait 1");
+		Play("touch 740 240 Began", "touch 740 240 Began", "wait 1");
 		Assert.False(Car.reverse);
 	}
 

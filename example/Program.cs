@@ -90,8 +90,6 @@ public static class Program
 			}
 		} catch (Exception e) {
 			Console.WriteLine("can't read \"" + line + "\": " + e.Message);
-			Input.keys.Clear();
-			GUI.click = null;
 			return false;
 		}
 		Input.touches = touches.ToArray();

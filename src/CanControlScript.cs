@@ -345,7 +345,7 @@ public class CanControlScript : MonoBehaviour {
 		} 
 		
 		
-		if(CurrentSpeed <= TopSpeed && CurrentSpeed >=-10f && !rearSmoke.emit && carON)
+		if(CurrentSpeed <= TopSpeed && CurrentSpeed >=-10f && carON)
 		{
 			rearSmoke.emit = true;
 		}

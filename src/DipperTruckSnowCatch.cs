@@ -46,7 +46,7 @@ public class DipperTruckSnowCatch : MonoBehaviour {
 	{
 		// throwSnow gates this to one count per dump; it clears when the bucket leaves the trigger
 		// or the bucket script scoops again.
-		if((scoopScript != null) && bucketInRange && scoopScript.ScoopDown && throwSnow == false)
+		if((scoopScript != null) && bucketInRange && scoopScript.ScoopDown && throwSnow == false && excavateCounter < numberOfScoops)
 		{
 			throwSnow = true;
 			Debug.Log("Objective Complete");

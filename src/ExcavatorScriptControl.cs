@@ -37,6 +37,7 @@ public class ExcavatorScriptControl : MonoBehaviour {
 		// Unfreezes all axes so the vehicle can drive, and ForceStart runs the driving setup on
 		// enabling.
 		gameObject.rigidbody.constraints = RigidbodyConstraints.None;
+		ExcavatorControls.enabled = false;
 		DrivingControls.enabled = true;
 		DrivingControls.ForceStart();
 	}

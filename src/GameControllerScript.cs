@@ -131,9 +131,9 @@ public class GameControllerScript : MonoBehaviour {
 		secs= (int) (presentLevelTimer%60);
 		levelTime= string.Format("{0:00}:{1:00}",mins,secs);
 		
-		// Escape pauses from any state. With timeScale at 0, Time.deltaTime stops, so the
-		// countdown freezes until Resume sets it back to 1.
-		if(Input.GetKeyDown(KeyCode.Escape)){
+		// Escape pauses unless the game is over or the level clear. With timeScale at 0,
+		// Time.deltaTime stops, so the countdown freezes until Resume sets it back to 1.
+		if(Input.GetKeyDown(KeyCode.Escape) && !isGameOver && !isLevelClear){
 			if(Buttons!=null){
 				Buttons.SetActive(false);
 			}else{

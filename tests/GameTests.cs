@@ -116,7 +116,7 @@ public class GameTests
 	public void GameOver_MenuRestartsOrExits()
 	{
 		Start(SnowPlow, 7);
-		Play(Tap, "wait 280", "show");
+		Play(Tap, "wait 280", "key Escape", "show");
 		Assert.NotNull(Drew("BGGameOver"));
 		Assert.Equal(0, AudioListener.volume);
 		Play("click 400 190", "show");
@@ -131,8 +131,9 @@ public class GameTests
 	{
 		PlayerPrefs.SetInt("LevelsUnlocked", 0);
 		Start(SnowPlow, 3);
-		Play(Tap, "send GameController NextObjective", "show");
+		Play(Tap, "send GameController NextObjective", "key Escape", "show");
 		Assert.True(Game.isLevelClear);
+		Assert.False(Game.isPause);
 		Assert.Equal(4, PlayerPrefs.GetInt("LevelsUnlocked"));
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelClear"));
 		Assert.NotNull(Drew("Next"));
@@ -267,7 +268,7 @@ public class GameTests
 		Assert.Equal(Mathf.Round(6 * 0.5f * rpm * 60 / 1000), Car.CurrentSpeed);
 		Assert.Equal(Car.CurrentSpeed / 40 + 0.75f, Sound("VehicleSounds/Engine").pitch, 3);
 		Assert.Equal(Car.CurrentSpeed.ToString("000"), Field<string>(Car, "carSpeed"));
-		Assert.NotEqual(smoke, Car.rearSmoke.emit);
+		Assert.True(smoke && Car.rearSmoke.emit);
 	}
 
 	[Fact]

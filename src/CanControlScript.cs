@@ -169,7 +169,7 @@ public class CanControlScript : MonoBehaviour {
 		foreach (AudioSource a in soundManager) {
 			a.enabled = true;
 		}
-		soundManager [0].Stop ();
+		soundManager [EngineSound].Stop ();
 	}
 	public void ForceStart()
 	{
@@ -378,7 +378,7 @@ public class CanControlScript : MonoBehaviour {
 		CurrentSpeed = Mathf.Round(CurrentSpeed);
 		carSpeed = (Mathf.Abs(CurrentSpeed)).ToString("000"); 
 		// Pitch runs from 0.75 when standing still to 1.75 at TopSpeed.
-		soundManager[0].pitch = Mathf.Abs(CurrentSpeed/TopSpeed) + 0.75f;
+		soundManager[EngineSound].pitch = Mathf.Abs(CurrentSpeed/TopSpeed) + 0.75f;
 		
 		// With SteerMaxAngle 500, the wheel colliders turn at most ±25°. The visible wheel meshes
 		// turn 1.75 times that, up to ±43.75°.

@@ -4,11 +4,11 @@ using UnityEngine;
 public class ExcavatorOperationScript : MonoBehaviour {
 	#region Constants
 
-	/// <summary>
-	/// Lowest and highest part indices for ExcavatorSounds: 0 swing, 1 arm, 2 elbow, 3 bucket.
-	/// </summary>
 	private const int complete360 = 360;
 	
+	/// <summary>
+	/// Part indices for ExcavatorSounds: 0 swing, 1 arm, 2 elbow, 3 bucket.
+	/// </summary>
 	private const int LeftRight = 0;
 	private const int UpDown    = 1;
 	private const int Elbow     = 2;
@@ -97,9 +97,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 
 				if (LeftTex.HitTest (touch.position)) 
 				{
-					if (!ExcavatorSounds [0].isPlaying) 
+					if (!ExcavatorSounds [LeftRight].isPlaying) 
 					{
-						ExcavatorSounds [0].Play ();
+						ExcavatorSounds [LeftRight].Play ();
 					}
 					// Degrees per frame scaled by timeScale, so a paused time scale of 0 stops
 					// motion.
@@ -108,9 +108,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 
 				if (RightTex.HitTest (touch.position)) 
 				{
-					if (!ExcavatorSounds [0].isPlaying) 
+					if (!ExcavatorSounds [LeftRight].isPlaying) 
 					{
-						ExcavatorSounds [0].Play ();
+						ExcavatorSounds [LeftRight].Play ();
 					}
 
 					ExcavatorBodyParent.Rotate(Vector3.up * Time.timeScale* 0.5f);
@@ -118,9 +118,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 
 				if (DownTex.HitTest (touch.position)) 
 				{
-					if (!ExcavatorSounds [1].isPlaying) 
+					if (!ExcavatorSounds [UpDown].isPlaying) 
 					{
-						ExcavatorSounds [1].Play ();
+						ExcavatorSounds [UpDown].Play ();
 					}
 					// Euler angles are 0 to 360, so the arm moves within 320 to 358 degrees; going
 					// past 0 would wrap to a small value and break the checks.
@@ -130,9 +130,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 
 				if (UpTex.HitTest (touch.position)) 
 				{
-					if (!ExcavatorSounds [1].isPlaying) 
+					if (!ExcavatorSounds [UpDown].isPlaying) 
 					{
-						ExcavatorSounds [1].Play ();
+						ExcavatorSounds [UpDown].Play ();
 					}
 					if(ExcavatorArmParent.localEulerAngles.x >320)
 					ExcavatorArmParent.Rotate(Vector3.left* Time.timeScale* 0.25f);
@@ -140,9 +140,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 
 				if (ScoopUpTex.HitTest (touch.position)) 
 				{
-					if (!ExcavatorSounds [3].isPlaying) 
+					if (!ExcavatorSounds [Scoop].isPlaying) 
 					{
-						ExcavatorSounds [3].Play ();
+						ExcavatorSounds [Scoop].Play ();
 					}
 					// At 350 degrees or more the bucket is tilted fully up and ScoopUp is
 					// reported; any motion clears both flags.
@@ -160,9 +160,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 
 				if (ScoopDownTex.HitTest (touch.position)) 
 				{
-					if (!ExcavatorSounds [3].isPlaying) 
+					if (!ExcavatorSounds [Scoop].isPlaying) 
 					{
-						ExcavatorSounds [3].Play ();
+						ExcavatorSounds [Scoop].Play ();
 					}
 					// At 300 degrees or less the bucket is fully down and ScoopDown is reported,
 					// which triggers the truck dump.
@@ -181,9 +181,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 				if (ElbowUpTex.HitTest (touch.position)) 
 				{
 					
-					if (!ExcavatorSounds [2].isPlaying) 
+					if (!ExcavatorSounds [Elbow].isPlaying) 
 					{
-						ExcavatorSounds [2].Play ();
+						ExcavatorSounds [Elbow].Play ();
 					}
 					// Elbow moves between 275 and 355 degrees.
 					if(ExcavatorElbow.localEulerAngles.x > 275)
@@ -193,9 +193,9 @@ public class ExcavatorOperationScript : MonoBehaviour {
 				if (ElbowDownTex.HitTest (touch.position)) 
 				{
 					
-					if (!ExcavatorSounds [2].isPlaying) 
+					if (!ExcavatorSounds [Elbow].isPlaying) 
 					{
-						ExcavatorSounds [2].Play ();
+						ExcavatorSounds [Elbow].Play ();
 					}
 					if(ExcavatorElbow.localEulerAngles.x < 355)
 					ExcavatorElbow.Rotate(Vector3.right* Time.timeScale* 0.5f);

@@ -161,9 +161,8 @@ public class CanControlScript : MonoBehaviour {
 			ForceStart();
 		}
 		gameController = GameObject.Find ("GameController").GetComponent<GameControllerScript> ();
-		soundManager = new AudioSource[GameObject.Find ("SoundManager/VehicleSounds").transform.childCount];
-		// This replaces the array sized above. The EngineSound, BrakeSound and EngineStart indices
-		// (0, 1, 2) depend on the child order under SoundManager/VehicleSounds.
+		// The EngineSound, BrakeSound and EngineStart indices (0, 1, 2) depend on the child order
+		// under SoundManager/VehicleSounds.
 		soundManager = GameObject.Find ("SoundManager/VehicleSounds").GetComponentsInChildren<AudioSource>();
 		//Enable Sounds
 		foreach (AudioSource a in soundManager) {

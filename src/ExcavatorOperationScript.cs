@@ -63,9 +63,6 @@ public class ExcavatorOperationScript : MonoBehaviour {
 			ElbowUpTex    = Buttons.transform.FindChild("ElbowUp").GetComponent<GUITexture>();
 			ElbowDownTex  = Buttons.transform.FindChild("ElbowDown").GetComponent<GUITexture>();
 		}
-		// Overwritten by the next line; the array size comes from GetComponentsInChildren.
-		ExcavatorSounds    = new AudioSource[GameObject.Find ("SoundManager/ExcavatorSounds").transform.childCount];
-
 		ExcavatorSounds    = GameObject.Find ("SoundManager/ExcavatorSounds").GetComponentsInChildren<AudioSource> ();
 		AudioSource[] det  = GameObject.Find ("SoundManager/VehicleSounds").GetComponentsInChildren<AudioSource> ();
 		foreach (AudioSource comList in det) {

@@ -12,8 +12,8 @@ public class ExcavatorScriptControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		DrivingControls   = (CanControlScript)gameObject.GetComponentInChildren<CanControlScript>();
-		ExcavatorControls = (ExcavatorOperationScript)gameObject.GetComponentInChildren<ExcavatorOperationScript>();
+		DrivingControls   = gameObject.GetComponentInChildren<CanControlScript>();
+		ExcavatorControls = gameObject.GetComponentInChildren<ExcavatorOperationScript>();
 
 		ExcavatorControls.enabled = false;
 		DrivingControls.enabled   = false;

@@ -741,13 +741,13 @@ public class CanControlScript : MonoBehaviour {
 		gameObject.rigidbody.constraints = RigidbodyConstraints.None;
 	}
 	
-	void OnCollisionEnter(Collision box) {
-		if (box.gameObject.tag != "IgnoreCollision") {
+	void OnCollisionEnter(Collision collision) {
+		if (collision.gameObject.tag != "IgnoreCollision") {
 			// Each hit costs 15 health, and health is clamped at 0. From 100, the seventh hit
 			// leaves it at 0.
 			truckHealth -= 15;
-			if (box.gameObject.tag == "trafficCar") {
-			} else if (box.gameObject.tag == "RoadBarrier") {
+			if (collision.gameObject.tag == "trafficCar") {
+			} else if (collision.gameObject.tag == "RoadBarrier") {
 			} else {
 				// Traffic cars and road barriers still cost health but don't trigger the red tint
 				// flash.

@@ -64,12 +64,12 @@ public class ExcavatorOperationScript : MonoBehaviour {
 			ElbowDownTex  = Buttons.transform.FindChild("ElbowDown").GetComponent<GUITexture>();
 		}
 		ExcavatorSounds    = GameObject.Find ("SoundManager/ExcavatorSounds").GetComponentsInChildren<AudioSource> ();
-		AudioSource[] det  = GameObject.Find ("SoundManager/VehicleSounds").GetComponentsInChildren<AudioSource> ();
-		foreach (AudioSource comList in det) {
-			comList.enabled=false;		
+		AudioSource[] vehicleSounds = GameObject.Find ("SoundManager/VehicleSounds").GetComponentsInChildren<AudioSource> ();
+		foreach (AudioSource vehicleSound in vehicleSounds) {
+			vehicleSound.enabled=false;		
 		}
 		// Needs at least four AudioSources under VehicleSounds; only the fourth stays enabled.
-		det [3].enabled = true;
+		vehicleSounds [3].enabled = true;
 		// All rotation frozen so the body does not tip while the arm moves.
 		rigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezeRotationY;
 
